@@ -1,0 +1,50 @@
+using UnityEngine;
+using System.Collections.Generic;
+/// <summary>
+/// A board square: its world position and the score multiplier, 1 normally or 2 on bonus squares.
+/// </summary>
+public class Casinha
+{
+    public readonly Vector3 posicao;
+    public readonly int multiplicador;
+    public Casinha(float x, float y, int mult = 1)
+    {
+        posicao.x= x;
+        posicao.y= y;
+        multiplicador= mult;
+    }
+    /// <summary>
+    /// Picks an id not yet in perguntas and records it there, so no question repeats; loops forever
+    /// once every id is used.
+    /// </summary>
+    public string RandomId(List<string> perguntas)
+    {
+        bool teste= true;
+        string id="";
+        while(teste)
+        {
+            // Range excludes 3, so the "vid" branch is never taken.
+            int r2= Random.Range(1, 3);
+            if (r2 == 1 || r2 == 2)
+            {
+                id = "img";
+                id += Random.Range(1, 18);
+            }
+            else
+            {
+                id = "vid";
+                id += Random.Range(1, 10);
+            }
+            teste = false;
+            foreach (string prg in perguntas)
+            {
+                if (id == prg)
+                {
+                    teste = true;
+                }
+            }
+        }
+        perguntas.Add(id);
+        return id;
+    }
+}

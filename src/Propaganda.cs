@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour with no logic yet.
+/// </summary>
+public class Propaganda : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
