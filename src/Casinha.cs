@@ -14,11 +14,14 @@ public class Casinha
         multiplicador= mult;
     }
     /// <summary>
-    /// Picks an id not yet in perguntas and records it there, so no question repeats; loops forever
-    /// once every id is used.
+    /// Picks an id not yet in perguntas and records it there, so no question repeats; once every id
+    /// is used, the list starts over.
     /// </summary>
     public string RandomId(List<string> perguntas)
     {
+        // The 17 ids img1..img17 are all used.
+        if (perguntas.Count >= 17)
+            perguntas.Clear();
         bool teste= true;
         string id="";
         while(teste)

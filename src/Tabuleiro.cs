@@ -165,6 +165,7 @@ public class Tabuleiro : MonoBehaviour
     private static GameObject[] DefinirPeoes(int num_peoes, GameObject peao_prefab)
     {
         GameObject[] peoes= new GameObject[num_peoes];
+        peaopos= 0;
         var posicoes= DefinirPosicoes(num_peoes);
         for (int i = 0; i < num_peoes; i++)
         {
@@ -224,8 +225,7 @@ public class Tabuleiro : MonoBehaviour
     {
         GameObject peao = Instantiate(peao_prefab, new Vector3(-9 + posicao.x, -9 + posicao.y), Quaternion.identity);
         peao.GetComponent<Mov>().SetPosicao(posicao);
-        // peaopos is static and never reset, so colours keep advancing in a new game and run past
-        // the six colours.
+        // peaopos restarts at 0 in each game, so each pawn takes the colour of its team's HUD.
         peao.GetComponent<Renderer>().material.color = colors[peaopos];
         peaopos++;
         return peao;
