@@ -19,7 +19,7 @@ public class Casinha
     /// </summary>
     public string RandomId(List<string> perguntas)
     {
-        // The 17 ids img1..img17 are all used.
+        // Every id, img1 to img17, has been asked: the list starts over.
         if (perguntas.Count >= 17)
             perguntas.Clear();
         bool teste= true;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -204,7 +205,7 @@ public class JogoTestes
     }
 
     [Fact]
-    public void RandomIdNaoRepeteERecomecaQuandoAcabam()
+    public async Task RandomIdNaoRepeteERecomecaQuandoAcabam()
     {
         var feitas = new System.Collections.Generic.List<string>();
         for (int i = 0; i < 17; i++)
@@ -212,9 +213,9 @@ public class JogoTestes
             new Casinha(0, 0).RandomId(feitas);
         }
         Assert.Equal(Enumerable.Range(1, 17).Select(i => "img" + i).OrderBy(s => s), feitas.OrderBy(s => s));
-        var recomeco = System.Threading.Tasks.Task.Run(() => new Casinha(0, 0).RandomId(feitas));
-        Assert.True(recomeco.Wait(5000), "RandomId did not start over");
-        Assert.Equal(new[] { recomeco.Result }, feitas);
+        var recomeco = Task.Run(() => new Casinha(0, 0).RandomId(feitas));
+        Assert.Same(recomeco, await Task.WhenAny(recomeco, Task.Delay(5000)));
+        Assert.Equal(new[] { await recomeco }, feitas);
     }
 
     [Fact]
