@@ -155,9 +155,10 @@ public static class Hospedeiro
                 Objeto("Text", Objeto(opcao, pergunta, typeof(Image), typeof(Button)), typeof(Text));
             }
             Objeto("Button", pergunta, typeof(Button));
-            Objeto("Button", Objeto("WinScreen", canvas), typeof(Button));
+            GameObject vitoria = Objeto("WinScreen", canvas);
+            Objeto("Button", vitoria, typeof(Button));
             // The three panels start hidden, pushed to z 1000.
-            foreach (GameObject painel in new[] { anuncio, pergunta, GameObject.Find("Canvas/WinScreen") })
+            foreach (GameObject painel in new[] { anuncio, pergunta, vitoria })
             {
                 painel.transform.position = new Vector3(0, 0, 1000);
             }
