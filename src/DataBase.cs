@@ -50,6 +50,7 @@ public class DataBase : MonoBehaviour
             item.perguntaAnexada = (reader.GetInt32(6) != 0);
 
         }
+        reader.Close();
         return item;
     }
     void Update()

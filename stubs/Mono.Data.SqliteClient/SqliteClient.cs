@@ -1,6 +1,6 @@
 // Stand-in for the old Mono.Data.SqliteClient: hands on to Microsoft.Data.Sqlite. The old client read
-// every row at once, so its callers never close their readers; here a command closes its earlier
-// reader when its text is set or it runs again.
+// every row at once, so a reader left open held nothing; here a command closes its earlier reader
+// when its text is set or it runs again.
 using System.Data;
 using System.Data.Common;
 
